@@ -1,0 +1,7 @@
+// Stand-in for Unity's SkinnedMeshRenderer.
+namespace UnityEngine
+{
+	public class SkinnedMeshRenderer : Renderer
+	{
+	}
+}
