@@ -1,0 +1,4 @@
+// Stands in for HOTween's EaseType.
+namespace Holoville.HOTween {
+	public enum EaseType { Linear, EaseOutExpo }
+}

@@ -1,0 +1,4 @@
+// Stands in for NGUI's UILabel: a widget showing a text.
+public class UILabel : UIWidget {
+	public string text = "";
+}
