@@ -341,7 +341,7 @@ public class Products : ST_XMLSingleton<Products>, ST_ISaveLoad
         string iMessage = Localization.instance.Get("Products_PurchaseMessage_" + iPurchase.State);
         if (iProduct != null) iMessage = string.Format(iMessage, iProduct.GetName());
 
-		UiPanelManager.instance.ShowPopupMessagePanelForPurchase(iMessage, this.gameObject, true, "OnPopupMessageForPurchase");
+		UiPanelManager.instance.ShowPopupMessagePanelForPurchase(iMessage, this.gameObject, true, "OnClosePurchaseDialog");
 
         mIsBootPurchaseDialog = true;
     }

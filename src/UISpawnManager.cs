@@ -198,6 +198,9 @@ public class UISpawnManager : MonoBehaviour {
 	
 	public	void	CountObject( GameObject followOb , float time )
 	{
+		FlowText _tFlowText = ( GameObject.Instantiate( countObject ) as GameObject ).GetComponent< FlowText >();
+		_tFlowText.showTime = time;
+		_tFlowText.SpawnAt( followOb , parentPanel.transform , true );
 	}
 	
 	public	void	FlowTextSpawnPlayerHead( string text , Color color )
