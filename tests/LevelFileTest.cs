@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Base of the tests that make levels with the map tool: map files go to a temporary data folder
+/// whose Resources holds a copy of the game's tables; the game's data folder is restored after.
+/// </summary>
+public abstract class LevelFileTest : GameTest
+{
+	readonly string oldDataPath = Application.dataPath;
+
+	protected LevelFileTest()
+	{
+		string data = Path.Combine(persistentPath, "data");
+		Directory.CreateDirectory(Path.Combine(data, "Resources", "CSV"));
+		foreach (string file in Directory.GetFiles(Path.Combine(oldDataPath, "Resources", "CSV")))
+			File.Copy(file, Path.Combine(data, "Resources", "CSV", Path.GetFileName(file)));
+		Application.dataPath = data;
+		MapTool();
+	}
+
+	public override void Dispose()
+	{
+		Application.dataPath = oldDataPath;
+		base.Dispose();
+	}
+
+	// A map tool scene: a DeployManager with the prefabs.
+	protected static void MapTool()
+	{
+		new GameObject("DeployManager").AddComponent<DeployManager>().prefabList = Prefabs();
+	}
+
+	/// <summary>
+	/// The scene's prefab per DeployBaseObject.OBJECT_TYPE, as the gameplay scene gives them.
+	/// </summary>
+	protected static GameObject[] Prefabs()
+	{
+		GameObject effect = Prefab("FireEffect", go => { });
+		return new GameObject[] {
+			Fire("FireSmoke"), Fire("FireSmall"), Fire("FireMedium"), Fire("FireLarge"),
+			Prefab("Gimmick", go => { go.AddComponent<BoxCollider>(); go.AddComponent<GimmickObject>(); }),
+			Prefab("EventFireSpread", go => { go.AddComponent<MeshRenderer>(); go.AddComponent<BoxCollider>(); go.AddComponent<EventFireSpread>(); }),
+			Prefab("EventFireTrigger", go => { go.AddComponent<MeshRenderer>(); go.AddComponent<EventFireTrigger>().fireEffectPrefab = effect; }),
+		};
+	}
+
+	static GameObject Fire(string name)
+	{
+		return Prefab(name, go => {
+			go.AddComponent<NJGMapItem>();
+			go.AddComponent<CheckCameraAngle>();
+			go.AddComponent<FireObject>().myParticle = go.AddComponent<ParticleSystem>();
+		});
+	}
+
+	protected static GameObject Prefab(string name, Action<GameObject> build)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		build(go);
+		Host.MakePrefab(go);
+		go.SetActive(true);
+		return go;
+	}
+
+	protected static T Deploy<T>(DeployBaseObject.OBJECT_TYPE type, Vector3 pos) where T : Component
+	{
+		return DeployManager.Instance.DeployObject(type, pos).GetComponent<T>();
+	}
+
+	protected static StageSelectPanel Panel(bool mapToolMode)
+	{
+		GameObject go = new GameObject("StageSelectPanel");
+		go.SetActive(false);
+		StageSelectPanel panel = go.AddComponent<StageSelectPanel>();
+		panel.bMapToolMode = mapToolMode;
+		panel.stagePopup = new GameObject("StagePopup").AddComponent<UIPopupList>();
+		panel.stagePopup.eventReceiver = go;
+		panel.subStagePopup = new GameObject("SubStagePopup").AddComponent<UIPopupList>();
+		panel.subStagePopup.eventReceiver = go;
+		panel.subStagePopup.functionName = "OnSubIndexSelectionChange";
+		panel.createStagePanel = new GameObject("CreateStagePanel").AddComponent<CreateStagePanel>();
+		panel.createStagePanel.gameObject.SetActive(false);
+		go.SetActive(true);
+		return panel;
+	}
+
+	protected static void SaveEmptyLevels(int stage, params int[] subStages)
+	{
+		foreach (int sub in subStages)
+			DeployManager.Instance.CreateSubStage(stage, sub);
+	}
+
+	/// <summary>
+	/// Saves what build deploys as stage 1, sub-stage 1 with the map tool, then plays it in a new
+	/// gameplay scene: the stage select panel loads it and starts the round. The camera, behind
+	/// the player at the origin, looks along +z.
+	/// </summary>
+	protected static PlayerScene Play(Action build)
+	{
+		SaveEmptyLevels(1, 0, 1);
+		build();
+		DeployManager.Instance.Save(1, 1);
+
+		Host.Reset();
+		PlayerScene scene = new PlayerScene("gameplay");
+		scene.deploy.prefabList = Prefabs();
+		MonoSingleton<EffectManager>.instance.effectList = new GameObject[] { Prefab("Damage", go => { }), Prefab("Critical", go => { }), Prefab("Explosion", go => { }) };
+		MonoSingleton<SceneDataManager>.instance.SetStage(1, 1);
+		scene.Wake();
+		Panel(false);
+		PlayerScene.Frames(1);
+		return scene;
+	}
+}
