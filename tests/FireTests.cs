@@ -13,46 +13,19 @@ public class FireTests : GameTest
 	// Stage1_0 (small fire at z 4, large at z 8) loaded and the round started.
 	void Build(bool spreadingMedium = false)
 	{
-		scene = new PlayerScene("gameplay");
-		scene.deploy.prefabList = new[] { null, FirePrefab(FireObject.FIRE_TYPE.FIRE_SMALL, false),
-			FirePrefab(FireObject.FIRE_TYPE.FIRE_MEDIUM, spreadingMedium), FirePrefab(FireObject.FIRE_TYPE.FIRE_LARGE, false) };
-		scene.Make("EffectManager").AddComponent<EffectManager>().effectList = new[] { Prefab("Hit"), Prefab("CriticalHit"), Prefab("Explosion") };
-		DropItemManager drops = scene.Make("DropItemManager").AddComponent<DropItemManager>();
-		drops.dropItemList = new[] { Prefab("Coin") };
-		drops.collectionItemList = new[] { Prefab("FamilyPhoto") };
+		scene = new PlayerScene("gameplay").FireSide();
+		foreach (GameObject prefab in scene.deploy.prefabList.Take(4))
+		{
+			prefab.GetComponent<FireObject>().bSpreadOnce = false;
+			prefab.GetComponent<FireObject>().maxSpreadCount = 3;
+		}
+		scene.deploy.prefabList[(int)Kind.FIRE_MEDIUM].GetComponent<FireObject>().bSpreadObejct = spreadingMedium;
 		scene.Wake();
-		UISpawnManager spawn = UISpawnManager.Instance;
-		spawn.flowTextLabelImage = Prefab("CriticalText", typeof(UILabel), typeof(FlowText));
-		spawn.flowTextLabelBackground = Prefab("CriticalBackground", typeof(UISprite), typeof(FlowText));
-		spawn.targetMark = Prefab("TargetMark", typeof(TargetMark));
-		spawn.countObject = Prefab("Count", typeof(UILabel), typeof(FlowText));
 		Host.Frame(0.1f);
 		MonoSingleton<SceneDataManager>.instance.SetStage(1, 1);
 		scene.deploy.Load(1, 0);
 		scene.game.GameStart();
 		Host.Frame(0.1f);
-	}
-
-	static GameObject FirePrefab(FireObject.FIRE_TYPE type, bool spreading)
-	{
-		GameObject fire = Host.MakePrefab(new GameObject(type.ToString()));
-		GameObject particle = new GameObject("Particle", typeof(ParticleSystem));
-		particle.transform.parent = fire.transform;
-		new GameObject("Smoke", typeof(ParticleSystem), typeof(SmokeEffectObject)).transform.parent = fire.transform;
-		fire.AddComponent<CheckCameraAngle>();
-		fire.AddComponent<NJGMapItem>();
-		FireObject fo = fire.AddComponent<FireObject>();
-		fo.myParticle = particle.GetComponent<ParticleSystem>();
-		fo.fireType = type;
-		fo.bSpreadObejct = spreading;
-		fo.bSpreadOnce = false;
-		fo.maxSpreadCount = 3;
-		return fire;
-	}
-
-	static GameObject Prefab(string name, params System.Type[] components)
-	{
-		return Host.MakePrefab(new GameObject(name, components));
 	}
 
 	FireObject Deploy(Kind type, Vector3 pos)

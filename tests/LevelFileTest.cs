@@ -29,40 +29,7 @@ public abstract class LevelFileTest : GameTest
 	// A map tool scene: a DeployManager with the prefabs.
 	protected static void MapTool()
 	{
-		new GameObject("DeployManager").AddComponent<DeployManager>().prefabList = Prefabs();
-	}
-
-	/// <summary>
-	/// The scene's prefab per DeployBaseObject.OBJECT_TYPE, as the gameplay scene gives them.
-	/// </summary>
-	protected static GameObject[] Prefabs()
-	{
-		GameObject effect = Prefab("FireEffect", go => { });
-		return new GameObject[] {
-			Fire("FireSmoke"), Fire("FireSmall"), Fire("FireMedium"), Fire("FireLarge"),
-			Prefab("Gimmick", go => { go.AddComponent<BoxCollider>(); go.AddComponent<GimmickObject>(); }),
-			Prefab("EventFireSpread", go => { go.AddComponent<MeshRenderer>(); go.AddComponent<BoxCollider>(); go.AddComponent<EventFireSpread>(); }),
-			Prefab("EventFireTrigger", go => { go.AddComponent<MeshRenderer>(); go.AddComponent<EventFireTrigger>().fireEffectPrefab = effect; }),
-		};
-	}
-
-	static GameObject Fire(string name)
-	{
-		return Prefab(name, go => {
-			go.AddComponent<NJGMapItem>();
-			go.AddComponent<CheckCameraAngle>();
-			go.AddComponent<FireObject>().myParticle = go.AddComponent<ParticleSystem>();
-		});
-	}
-
-	protected static GameObject Prefab(string name, Action<GameObject> build)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		build(go);
-		Host.MakePrefab(go);
-		go.SetActive(true);
-		return go;
+		new GameObject("DeployManager").AddComponent<DeployManager>().prefabList = PlayerScene.DeployPrefabs();
 	}
 
 	protected static T Deploy<T>(DeployBaseObject.OBJECT_TYPE type, Vector3 pos) where T : Component
@@ -105,9 +72,7 @@ public abstract class LevelFileTest : GameTest
 		DeployManager.Instance.Save(1, 1);
 
 		Host.Reset();
-		PlayerScene scene = new PlayerScene("gameplay");
-		scene.deploy.prefabList = Prefabs();
-		MonoSingleton<EffectManager>.instance.effectList = new GameObject[] { Prefab("Damage", go => { }), Prefab("Critical", go => { }), Prefab("Explosion", go => { }) };
+		PlayerScene scene = new PlayerScene("gameplay").FireSide();
 		MonoSingleton<SceneDataManager>.instance.SetStage(1, 1);
 		scene.Wake();
 		Panel(false);

@@ -81,9 +81,7 @@ public class TutorialTests : LevelFileTest
 		// The tutorial scene: its level is stage 1, sub-stage 0, and it shows no time limit.
 		public Tutorial()
 		{
-			scene = new PlayerScene("Tutorial");
-			scene.deploy.prefabList = Prefabs();
-			MonoSingleton<EffectManager>.instance.effectList = new GameObject[] { Prefab("Damage", go => { }), Prefab("Critical", go => { }), Prefab("Explosion", go => { }) };
+			scene = new PlayerScene("Tutorial").FireSide();
 			scene.time.timeLabel = null;
 			manager = scene.Make("TutorialManager").AddComponent<TutorialManager>();
 			manager.joystick = scene.game.joystick;
