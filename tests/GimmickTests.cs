@@ -242,4 +242,21 @@ public class GimmickTests : LevelFileTest
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(FireObject)));
 		Assert.False(UISpawnManager.Instance.warringIcon.gameObject.activeSelf);
 	}
+
+	// The editor lines: a marker, a fire and a gimmick each draw a line to what they link.
+	[Fact]
+	public void EditorGizmosDrawALineToEachLink()
+	{
+		GimmickObject gimmick = Deploy<GimmickObject>(DeployBaseObject.OBJECT_TYPE.GIMMICK, new Vector3(0, 0, 4));
+		gimmick.childObject = Deploy<GimmickObject>(DeployBaseObject.OBJECT_TYPE.GIMMICK, new Vector3(0, 2, 4)).gameObject;
+		FireObject fire = Deploy<FireObject>(DeployBaseObject.OBJECT_TYPE.FIRE_SMALL, new Vector3(2, 0, 4));
+		fire.LinkGimmickObject = gimmick.gameObject;
+		EventFireSpread marker = Marker(new Vector3(4, 0, 4), fire.gameObject);
+
+		foreach (Component c in new Component[] { gimmick, fire, marker })
+			c.SendMessage("OnDrawGizmos");
+
+		Assert.Equal(new[] { "(0.0, 0.0, 4.0)-(0.0, 2.0, 4.0)", "(2.0, 0.0, 4.0)-(0.0, 0.0, 4.0)", "(4.0, 0.0, 4.0)-(2.0, 0.0, 4.0)" },
+			Gizmos.lines.Select(l => l[0] + "-" + l[1]));
+	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the tests that make levels with the map tool: map files go to a temporary data folder
-/// whose Resources holds a copy of the game's tables; the game's data folder is restored after.
+/// whose Resources holds a copy of the game's tables and equipment; the game's data folder is restored after.
 /// </summary>
 public abstract class LevelFileTest : GameTest
 {
@@ -13,9 +13,12 @@ public abstract class LevelFileTest : GameTest
 	protected LevelFileTest()
 	{
 		string data = Path.Combine(persistentPath, "data");
-		Directory.CreateDirectory(Path.Combine(data, "Resources", "CSV"));
-		foreach (string file in Directory.GetFiles(Path.Combine(oldDataPath, "Resources", "CSV")))
-			File.Copy(file, Path.Combine(data, "Resources", "CSV", Path.GetFileName(file)));
+		foreach (string folder in new[] { "CSV", "EquipItem" })
+		{
+			Directory.CreateDirectory(Path.Combine(data, "Resources", folder));
+			foreach (string file in Directory.GetFiles(Path.Combine(oldDataPath, "Resources", folder)))
+				File.Copy(file, Path.Combine(data, "Resources", folder, Path.GetFileName(file)));
+		}
 		Application.dataPath = data;
 		MapTool();
 	}

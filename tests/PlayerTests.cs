@@ -71,6 +71,19 @@ public class PlayerTests : LevelFileTest
 		Assert.Equal(shown, scene.time.GetTimeLabelText());
 	}
 
+	// The suit's recovery rate of 1 doubles the healing: half a second heals one hp.
+	[Fact]
+	public void EquipmentRaisesTheHealingRate()
+	{
+		User.AddEquipItem(EquipItem.ITEM_CATEGORY.SUIT, EquipItem.ITEM_INDEX.FIRE_SUIT);
+		PlayerScene scene = Round();
+		Hit(scene, 3);
+		PlayerScene.Frames(25);
+		Assert.Equal("47/50", scene.player.hpLabel.text);
+		PlayerScene.Frames(5);
+		Assert.Equal("48/50", scene.player.hpLabel.text);
+	}
+
 	[Fact]
 	public void DamageWithinOneWholeHpOrDuringTheFlashIsNotCounted()
 	{
@@ -236,6 +249,9 @@ public class PlayerTests : LevelFileTest
 		SoundManager sound = new PlayerScene("gameplay").Wake().sound;
 		sound.PlaySE(SoundManager.SE_SOUND_TYPE.SE_COIN);
 		Assert.Equal("SE_COIN", Played(sound.effectSource));
+		Assert.Equal(0.6f, sound.effectSource.lastVolumeScale);
+		sound.PlaySE(SoundManager.SE_SOUND_TYPE.SE_FIRE_DAMAGE);
+		Assert.Equal(0.3f, sound.effectSource.lastVolumeScale);
 
 		User.BGM_VOLUME = 0.5f;
 		sound.PlayBGM(SoundManager.BGM_SOUND_TYPE.BGM_LOBBY);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioSource: holds what was set and remembers the last clip played.
+// Stand-in for Unity's AudioSource: holds what was set and remembers the last clip played and its one-shot volume.
 namespace UnityEngine
 {
 	public sealed class AudioSource : Behaviour
@@ -9,9 +9,11 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		// Not in Unity: the clip last started by Play or PlayOneShot, for the host to read back.
 		public AudioClip lastPlayed { get; private set; }
+		// Not in Unity: the volume scale of the last PlayOneShot.
+		public float lastVolumeScale { get; private set; }
 
 		public void Play() { isPlaying = true; lastPlayed = clip; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastPlayed = clip; }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastPlayed = clip; lastVolumeScale = volumeScale; }
 	}
 }

@@ -18,6 +18,7 @@ namespace UnityEngine
 			World.invokes.Clear();
 			World.destroys.Clear();
 			World.assets.Clear();
+			Gizmos.lines.Clear();
 			World.inFrame = false;
 			Time.timeScale = 1f;
 			Time.time = Time.deltaTime = 0f;
