@@ -38,7 +38,8 @@ public class StoreTests : GameTest
 	{
 		Products products = OpenStore();
 		Assert.Equal(ProductType.Gem, products.GetProduct("gem_1000").Type);
-		Assert.False(products.GetProduct("no_ads").IsConsumable);
+		Assert.Equal(new[] { "gem_1000" }, ST_PurchaseManager.GetInstance().consumableIDs);
+		Assert.Equal(new[] { "no_ads" }, ST_PurchaseManager.GetInstance().nonConsumableIDs);
 		UILabel coinLabel = new GameObject("CoinLabel", typeof(UILabel), typeof(CoinLabel)).GetComponent<UILabel>();
 
 		ST_PurchaseManager.GetInstance().SimulatePurchaseForTest("gem_1000");

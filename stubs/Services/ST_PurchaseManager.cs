@@ -11,7 +11,9 @@ public class ST_PurchaseManager {
 	public static Action RestoreTransactionSucceededEvent;
 	public static Action RestoreTransactionFailedEvent;
 	static ST_PurchaseManager mInstance;
-	readonly List<string> mProductIDs = new List<string>();
+	// The registered products, for the host to read back.
+	public readonly List<string> consumableIDs = new List<string>();
+	public readonly List<string> nonConsumableIDs = new List<string>();
 	bool mEnabled;
 
 	public static ST_PurchaseManager GetInstance() {
@@ -38,16 +40,17 @@ public class ST_PurchaseManager {
 	}
 
 	public bool RegisterProductBegin() {
-		mProductIDs.Clear();
+		consumableIDs.Clear();
+		nonConsumableIDs.Clear();
 		return true;
 	}
 
 	public void RegisterProduct_Consumable(string productID) {
-		mProductIDs.Add(productID);
+		consumableIDs.Add(productID);
 	}
 
 	public void RegisterProduct_NonConsumable(string productID) {
-		mProductIDs.Add(productID);
+		nonConsumableIDs.Add(productID);
 	}
 
 	public void RegisterProductEnd() {
