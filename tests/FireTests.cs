@@ -358,7 +358,11 @@ public class FireTests : GameTest
 	public void FireBurnsAPlayerInsideItsShrinkingDangerRadius()
 	{
 		Build();
-		// The player's head is at (0, 1.5, 0), its camera at (0, 2, -5) looking along z.
+		// The player's head is at (0, 1.5, 0), its camera at (0, 2, -5) looking along z. A fire
+		// near both but beside the camera's view is never seen, so it never burns.
+		Deploy(Kind.FIRE_SMALL, new Vector3(2.3f, 1.5f, -2.5f)).damagePower = 100;
+		PlayerScene.Frames(3, 0.1f);
+		Assert.Equal(string.Format("{0}/{0}", scene.player.MaxHp), scene.player.hpLabel.text);
 		FireObject fire = Deploy(Kind.FIRE_SMALL, new Vector3(0, 1.5f, -3.2f));
 		fire.damagePower = 20;
 		string burned = string.Format("{0}/{1}", scene.player.MaxHp - 5, scene.player.MaxHp);

@@ -112,9 +112,12 @@ public class GimmickTests : LevelFileTest
 	[Fact]
 	public void SeenGimmicksActByTheirType()
 	{
-		string broken = null, thrown = null, drop = null, interior = null, water = null;
+		string broken = null, child = null, thrown = null, drop = null, interior = null, water = null;
 		Play(() => {
-			broken = Gimmick(GimmickObject.GIMMICK_TYPE.EXPLOSION_BROKEN, new Vector3(-3, 1, 4)).name;
+			GimmickObject brokenGimmick = Gimmick(GimmickObject.GIMMICK_TYPE.EXPLOSION_BROKEN, new Vector3(-3, 1, 4));
+			brokenGimmick.childObject = Gimmick(GimmickObject.GIMMICK_TYPE.FIXED, new Vector3(-3, 1, 9)).gameObject;
+			child = brokenGimmick.childObject.name;
+			broken = brokenGimmick.name;
 			thrown = Gimmick(GimmickObject.GIMMICK_TYPE.EXPLOSION_DIRECTION_PLAYER, new Vector3(3, 1, 3)).name;
 			drop = Gimmick(GimmickObject.GIMMICK_TYPE.DROP, new Vector3(0, 3, 3)).name;
 			interior = Gimmick(GimmickObject.GIMMICK_TYPE.INTERIOR, new Vector3(0, 1, 6)).name;
@@ -123,8 +126,17 @@ public class GimmickTests : LevelFileTest
 		Assert.NotNull(GameObject.Find(interior).GetComponent<Rigidbody>());
 		Assert.NotNull(GameObject.Find(water).GetComponent<Rigidbody>());
 
+		// Rubble tagged "Exploder" shatters with the broken gimmick within 2 units of it, not further.
+		GameObject near = new GameObject("NearRubble") { tag = "Exploder" };
+		near.transform.position = new Vector3(-3, 1, 5.5f);
+		GameObject far = new GameObject("FarRubble") { tag = "Exploder" };
+		far.transform.position = new Vector3(-3, 1, 7);
+
 		PlayerScene.Frames(3);
 		Assert.Null(GameObject.Find(broken));
+		Assert.Null(GameObject.Find("NearRubble"));
+		Assert.NotNull(GameObject.Find("FarRubble"));
+		Assert.True(GameObject.Find(child).GetComponent<Rigidbody>().velocity.y > 0);
 		Assert.True(UISpawnManager.Instance.warringIcon.gameObject.activeSelf);
 		Assert.Null(GameObject.Find(thrown).GetComponent<Rigidbody>());
 		Assert.Equal("DamageObject", GameObject.Find(drop).tag);

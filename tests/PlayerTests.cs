@@ -58,6 +58,7 @@ public class PlayerTests : LevelFileTest
 		PlayerScene.Frames(10);
 		Assert.Equal("8/10", player.hpLabel.text);
 
+		scene.game.AddExp(5);
 		Hit(scene, 20);
 		PlayerScene.Frames(1);
 		Assert.Equal("0/10", player.hpLabel.text);
@@ -69,6 +70,10 @@ public class PlayerTests : LevelFileTest
 		string shown = scene.time.GetTimeLabelText();
 		PlayerScene.Frames(20);
 		Assert.Equal(shown, scene.time.GetTimeLabelText());
+
+		// The round's exp was saved when it ended.
+		Host.Reset();
+		Assert.Equal(5, User.GetUserExp());
 	}
 
 	// The suit's recovery rate of 1 doubles the healing: half a second heals one hp.
