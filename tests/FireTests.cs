@@ -198,6 +198,7 @@ public class FireTests : GameTest
 		FireObject large = Deploy(Kind.FIRE_LARGE, pos);
 		SprayHit(large, 10);
 		Assert.Equal(new[] { "10", "12", "13", "16", "16", "19" }, ShownTexts().OrderBy(t => t));
+		Assert.Equal(new Vector3(1, 0, 20), GameObject.Find("Hit(Clone)").transform.position);
 		Assert.All(Shown(), f => Assert.Equal(new Color(135 / 255f, 206 / 255f, 250 / 255f), Label(f).color));
 		Assert.Equal(0.84f, Size(large), 3);
 		Assert.True(MonoSingleton<UserInfoManager>.instance.mIsSpray && MonoSingleton<UserInfoManager>.instance.mIsStraight);
@@ -231,6 +232,9 @@ public class FireTests : GameTest
 		Assert.Equal(60, Label(text).depth);
 		Assert.Equal(50, Shown().Single(f => f.name == "CriticalBackground(Clone)").GetComponent<UIWidget>().depth);
 		TargetMark mark = (TargetMark)Object.FindObjectOfType(typeof(TargetMark));
+		Assert.Equal(large.transform.position, mark.transform.position);
+		large.transform.position += Vector3.up;
+		Host.Frame(0.1f);
 		Assert.Equal(large.transform.position, mark.transform.position);
 
 		// Spray: one draw decides for the medium and the large fire; a small fire never crits.

@@ -48,14 +48,20 @@ public class GimmickTests : LevelFileTest
 		});
 		GameObject seen = GameObject.Find(name);
 		float hp = Hp(scene);
+		Transform camera = scene.playerCamera.transform;
+		Vector3 place = camera.localPosition;
 
 		PlayerScene.Frames(3);
 		Assert.True(seen.GetComponent<Rigidbody>().velocity.y > 0);
 		Assert.Equal(hp - 2, Hp(scene), 3);
 		Assert.Single(Named("Explosion(Clone)"));
+		// The camera shakes and comes back to its place.
+		PlayerScene.Frames(1);
+		Assert.NotEqual(place, camera.localPosition);
 
-		PlayerScene.Frames(31);
+		PlayerScene.Frames(30);
 		Assert.Null(GameObject.Find(name));
+		Assert.True(place == camera.localPosition);
 	}
 
 	[Fact]
@@ -152,6 +158,11 @@ public class GimmickTests : LevelFileTest
 		Assert.True(GameObject.Find(water).GetComponent<Rigidbody>().velocity.y > 0);
 		PlayerScene.Frames(31);
 		Assert.Null(GameObject.Find(water));
+
+		// Loaded in the map tool, the interior stays static.
+		MapToolManager.Instance.bMapToolMode = true;
+		DeployManager.Instance.Load(1, 1);
+		Assert.Single(Named(interior), g => g.GetComponent<Rigidbody>() == null);
 	}
 
 	[Fact]
@@ -172,6 +183,8 @@ public class GimmickTests : LevelFileTest
 		Assert.Equal(hp - 1, Hp(scene), 3);
 		Assert.Single(GameObject.Find(thrown).GetComponents<Rigidbody>());
 		Assert.True(UISpawnManager.Instance.warringIcon.gameObject.activeSelf);
+		// The thrown gimmick is right of and below the camera.
+		Assert.InRange(UISpawnManager.Instance.warringIcon.transform.localEulerAngles.z, 270f, 360f);
 
 		PlayerScene.Frames(30);
 		Assert.Null(GameObject.Find(thrown));

@@ -78,7 +78,7 @@ public class MinimapTests : GameTest
 	}
 
 	[Fact]
-	public void WorldMapStartTakesMapTextureAndColourAddsColliderAndForwardsHover()
+	public void WorldMapStartTakesMapTextureAndColourAddsColliderAndForwardsHoverAndClick()
 	{
 		NJGMap map = MakeMap();
 		map.generateMapTexture = true;
@@ -94,6 +94,7 @@ public class MinimapTests : GameTest
 		Assert.NotNull(texture.GetComponent<BoxCollider>());
 		texture.gameObject.SendMessage("OnHover", true);
 		Assert.True(worldMap.isMouseOver);
+		Assert.True(texture.GetComponent<UIForwardEvents>().onClick);
 	}
 
 	[Fact]

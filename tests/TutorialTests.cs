@@ -38,6 +38,11 @@ public class TutorialTests : LevelFileTest
 		return popup.GetComponent<UILabel>().text;
 	}
 
+	static Vector3 Mark()
+	{
+		return ((TargetMark)Assert.Single(Object.FindObjectsOfType(typeof(TargetMark)))).transform.position;
+	}
+
 	[Fact]
 	public void PopupShowsItsMessageUnderTheAnchorAndOkAnswersTheReceiver()
 	{
@@ -145,8 +150,10 @@ public class TutorialTests : LevelFileTest
 		Assert.True(scene.controller.bTutorialWaterOk);
 
 		Assert.Equal(Text("tutorial_small_fire"), Ok());
+		Assert.Equal(scene.deploy.GetTutorialFireObject().transform.position, Mark());
 		tutorial.PutOut(scene.deploy.GetTutorialFireObject());
 		Assert.Equal(Text("tutorial_small_fire_end"), Ok());
+		Assert.Equal(scene.deploy.GetTutorialFireObject().transform.position, Mark());
 		Assert.True(tutorial.manager.controlWaterChangeArrow.activeSelf);
 		tutorial.manager.waterButton.SendMessage("OnClick");
 		PlayerScene.Frames(1);
