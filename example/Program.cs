@@ -6,8 +6,9 @@ using UnityEngine;
 /// The start: does what Unity does when the gameplay scene opens. It builds the scene's objects
 /// with their inspector values, lets the stage select panel (game mode) load stage 1, sub-stage 1
 /// and start the round, then runs frames. The player's water is on; each water missile that flies
-/// is delivered to the nearest burning fire's trigger, as physics would, until the fires are out,
-/// the player is down or the time is up.
+/// is delivered to the nearest burning fire's trigger, as physics would, until the round is over:
+/// cleared when the mission fires are out, or lost when the player is down or the time is up.
+/// Then it prints what the game recorded.
 /// The save folder is the first argument, or "SaveData" beside the program.
 /// </summary>
 public static class Program
@@ -48,7 +49,8 @@ public static class Program
 
 		Console.WriteLine("Fires left: {0}", UnityEngine.Object.FindObjectsOfType(typeof(FireObject)).Length);
 		Console.WriteLine("Round coins: {0}, score: {1}, exp: {2}", scene.game.GetCoin(), user.GetUserScore() - startScore, user.GetUserExp() - startExp);
-		Console.WriteLine("Saved coins: {0}", user.GetUserCoin());
+		Console.WriteLine("Stage 1 cleared: {0}, sub-stage 1 rank: {1}", user.IsStageClear(1), user.GetSubStageRank(1, 1));
+		Console.WriteLine("Recorded exp: {0}, score: {1}, coins: {2}", user.GetUserExp(), user.GetUserScore(), user.GetUserCoin());
 	}
 
 	static FireObject Nearest(Vector3 position)

@@ -152,7 +152,11 @@ public class DeployManager : MonoBehaviour {
 	public void DeleteObject(GameObject obj)
 	{
 		deployList.Remove(obj);
-		missionObjectList.Remove(obj);
+		// The level's last mission fire going out clears the round.
+		if( missionObjectList.Remove(obj) && missionObjectList.Count == 0 )
+		{
+			GameManager.Instance.SendMessage("OnMissionClear");
+		}
 		Destroy(obj);
 	}
 

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The round: starts it, keeps its score, coin and exp totals, and ends it when the player dies or
-/// the time runs out (PlayerObject sends OnPlayerDie, TimeManager OnTimeOver).
+/// The round: starts it, keeps its coin total, and ends it when the player dies or the time runs
+/// out (PlayerObject sends OnPlayerDie, TimeManager OnTimeOver), or as a clear when the level's
+/// last mission fire goes out (DeployManager sends OnMissionClear).
 /// </summary>
 public class GameManager : MonoBehaviour {
 
@@ -14,9 +15,7 @@ public class GameManager : MonoBehaviour {
 	private PlayerObject player;
 	private bool bGameStart = false;
 
-	private int score = 0;
 	private int coin = 0;
-	private int exp = 0;
 
 	public static GameManager Instance
 	{
@@ -48,15 +47,14 @@ public class GameManager : MonoBehaviour {
 
 	public void GameStart()
 	{
-		score = 0;
 		coin = 0;
-		exp = 0;
 
 		player.StartGame();
 
 		// timeTable holds the limit of each difficulty, sub-stages 1 to 3; any other sub-stage, such
 		// as the untimed free stage 99, takes limitTimeForTest.
 		TimeManager timeManager = TimeManager.Instance;
+		timeManager.Reset();
 		int subStage = MonoSingleton<SceneDataManager>.instance.GetSubStage();
 		timeManager.SetLimitTime(subStage >= 1 && subStage <= timeManager.timeTable.Length ? timeManager.timeTable[subStage - 1] : timeManager.limitTimeForTest);
 		timeManager.StartTimeCheck();
@@ -97,9 +95,26 @@ public class GameManager : MonoBehaviour {
 		MonoSingleton<StageSelectManager>.instance.ShowResultPanel();
 	}
 
+	void OnMissionClear()
+	{
+		if( !bGameStart || Application.loadedLevelName != "gameplay" )
+			return;
+
+		bGameStart = false;
+
+		player.GameClear();
+		TimeManager.Instance.StopTimeCheck();
+		UserInfoManager userInfo = MonoSingleton<UserInfoManager>.instance;
+		SceneDataManager sceneData = MonoSingleton<SceneDataManager>.instance;
+		userInfo.DoUnlockStage(sceneData.GetStage());
+		// The code has no rank rule beyond 0 meaning not cleared, so a clear gets rank 1.
+		userInfo.SaveStageClear(sceneData.GetStage(), sceneData.GetSubStage(), 1);
+		userInfo.PerfactSave();
+		MonoSingleton<StageSelectManager>.instance.ShowResultPanel();
+	}
+
 	public void AddScore(int _score)
 	{
-		score += _score;
 		MonoSingleton<UserInfoManager>.instance.AddUserScore(_score);
 	}
 
@@ -110,7 +125,6 @@ public class GameManager : MonoBehaviour {
 
 	public void AddExp(int _exp)
 	{
-		exp += _exp;
 		MonoSingleton<UserInfoManager>.instance.AddUserExp(_exp);
 	}
 

@@ -24,11 +24,11 @@ public class PlayerCamera : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A tap on the screen (sent by the touch input) while taps are switched on.
+	/// A tap on the screen (sent by the touch input) while taps are switched on and a round runs.
 	/// </summary>
 	public void Tap()
 	{
-		if( !bTapSwitch )
+		if( !bTapSwitch || !GameManager.Instance.IsGameStart() )
 			return;
 
 		PlayerController playerController = GameManager.Instance.GetPlayer().playerController;

@@ -413,4 +413,29 @@ public class FireTests : GameTest
 		Assert.True(near.enabled);
 		Assert.Equal(new[] { 1f, 0.4f }, new[] { near.color.a, upstairs.color.a });
 	}
+
+	// Stage 1-1 played from the start: the warning screen is off, and putting out its mission fires
+	// ends the round as a clear, after which a tap turns no water on and a restart reads the clear.
+	[Fact]
+	public void PuttingOutTheMissionFiresClearsTheRoundAndTheClearIsKept()
+	{
+		scene = PlayerScene.Gameplay(1, 1);
+		Assert.False(scene.time.warringScreenSprite.enabled);
+		Assert.Equal(0f, scene.time.warringScreenSprite.GetComponent<UISprite>().alpha);
+		foreach (string name in new[] { "FIRE_SMALL_2", "FIRE_SMALL_3", "FIRE_MEDIUM_4" })
+		{
+			Assert.True(scene.game.IsGameStart());
+			JetHit(Fire(name), 1000);
+			Host.Frame(0.1f);
+		}
+		Assert.False(scene.game.IsGameStart());
+		Assert.True(scene.game.resultPanel.activeSelf);
+		scene.playerCamera.Tap();
+		Assert.Equal(0, scene.player.playerController.waterPower);
+
+		Host.Reset();
+		UserInfoManager user = MonoSingleton<UserInfoManager>.instance;
+		Assert.True(user.IsStageClear(1));
+		Assert.Equal(1, user.GetSubStageRank(1, 1));
+	}
 }
