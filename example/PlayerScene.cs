@@ -48,6 +48,7 @@ public class PlayerScene
 		deploy.prefabList = new GameObject[0];
 
 		root = Make("PlayerRoot");
+		root.tag = "Player";
 		root.AddComponent<Rigidbody>();
 		root.AddComponent<CapsuleCollider>();
 		root.AddComponent<AnimationController>();
@@ -100,7 +101,7 @@ public class PlayerScene
 		Make("EffectManager").AddComponent<EffectManager>().effectList = new[] { Prefab("Hit"), Prefab("CriticalHit"), Prefab("Explosion") };
 		DropItemManager drops = Make("DropItemManager").AddComponent<DropItemManager>();
 		drops.dropItemList = new[] { Prefab("Coin") };
-		drops.collectionItemList = new[] { Prefab("FamilyPhoto") };
+		drops.collectionItemList = new[] { Prefab("FamilyPhoto"), Prefab("TeddyBear"), Prefab("PocketWatch"), Prefab("FireMedal"), Prefab("OldDiary") };
 		spawn.flowTextLabelImage = Prefab("CriticalText", typeof(UILabel), typeof(FlowText));
 		spawn.flowTextLabelBackground = Prefab("CriticalBackground", typeof(UISprite), typeof(FlowText));
 		spawn.countObject = Prefab("Count", typeof(UILabel), typeof(FlowText));
@@ -114,6 +115,7 @@ public class PlayerScene
 	public static GameObject[] DeployPrefabs()
 	{
 		GameObject gimmick = Prefab("Gimmick", typeof(BoxCollider), typeof(GimmickObject));
+		gimmick.layer = LayerMask.NameToLayer("Gimmick");
 		GameObject marker = Prefab("EventFireSpread", typeof(MeshRenderer), typeof(BoxCollider), typeof(EventFireSpread));
 		GameObject trigger = Prefab("EventFireTrigger", typeof(MeshRenderer), typeof(EventFireTrigger));
 		trigger.GetComponent<EventFireTrigger>().fireEffectPrefab = Prefab("FireEffect");

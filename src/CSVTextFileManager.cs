@@ -28,7 +28,7 @@ public class CSVTextFileManager : MonoSingleton<CSVTextFileManager> {
 		extraItemInfoList = new List<EXTRA_ITEM_INFO_DATA>();
 		rows = GlobalUtil.parseCSV(EXTRA_ITEM_INFO_PATH);
 		for(int i = 1; i < rows.Count; i++) {
-			extraItemInfoList.Add(new EXTRA_ITEM_INFO_DATA(float.Parse(rows[i][2])));
+			extraItemInfoList.Add(new EXTRA_ITEM_INFO_DATA(float.Parse(rows[i][2], System.Globalization.CultureInfo.InvariantCulture)));
 		}
 	}
 

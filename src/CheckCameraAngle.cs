@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Watches whether its object is near the main camera and in its view; while it is, sends
+/// Watches whether its object is near the player the main camera follows (the camera's parent, or
+/// the camera itself when it has none) and in the camera's view; while it is, sends
 /// "OnInsightObject" to receiverObject every CHECK_INTERVAL seconds.
 /// </summary>
 public class CheckCameraAngle : MonoBehaviour {
@@ -31,7 +32,7 @@ public class CheckCameraAngle : MonoBehaviour {
 
 		Camera cam = Camera.main;
 		bInsightAngle = false;
-		if( cam == null || (transform.position - cam.transform.position).magnitude > maxDistance )
+		if( cam == null || (transform.position - (cam.transform.parent != null ? cam.transform.parent : cam.transform).position).magnitude > maxDistance )
 		{
 			return;
 		}

@@ -13,7 +13,7 @@ public class FIRE_INFO_DATA
 	{
 		values = new float[VALUE_COUNT * 3];
 		for(int i = 0; i < values.Length; i++) {
-			values[i] = float.Parse(row[firstColumn + i]);
+			values[i] = float.Parse(row[firstColumn + i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 

@@ -367,11 +367,11 @@ public class FireTests : GameTest
 		Deploy(Kind.FIRE_SMALL, new Vector3(2.3f, 1.5f, -2.5f)).damagePower = 100;
 		PlayerScene.Frames(3, 0.1f);
 		Assert.Equal(string.Format("{0}/{0}", scene.player.MaxHp), scene.player.hpLabel.text);
-		FireObject fire = Deploy(Kind.FIRE_SMALL, new Vector3(0, 1.5f, -3.2f));
-		fire.damagePower = 20;
+		// In front of the player, 3 from its head: (1 - 3 / 3.5) x 12 x 3 = 5.1.
+		FireObject fire = Deploy(Kind.FIRE_SMALL, new Vector3(0, 1.5f, 3));
+		fire.damagePower = 12;
 		string burned = string.Format("{0}/{1}", scene.player.MaxHp - 5, scene.player.MaxHp);
 		PlayerScene.Frames(3, 0.1f);
-		// (1 - 3.2 / 3.5) x 20 x 3 = 5.1
 		Assert.Equal(burned, scene.player.hpLabel.text);
 
 		// At a fifth of its hp the radius is 3.5 x (0.75 + 0.25 x 0.2) = 2.8.
@@ -387,6 +387,8 @@ public class FireTests : GameTest
 		FireObject fire = Fire("FIRE_SMALL_0");
 		GameObject gimmick = new GameObject("Gimmick", typeof(BoxCollider), typeof(GimmickObject));
 		gimmick.layer = LayerMask.NameToLayer("Gimmick");
+		// Behind the player, out of sight, so that it does not go off.
+		gimmick.transform.position = new Vector3(0, 0, -20);
 		gimmick.GetComponent<GimmickObject>().bFireAttack = true;
 		gimmick.GetComponent<GimmickObject>().fireAttackPower = 10;
 		// 0.5 s inside: one hit at 0.3 s, the next at 0.6 s.

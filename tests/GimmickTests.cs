@@ -199,7 +199,6 @@ public class GimmickTests : LevelFileTest
 			drop = Gimmick(GimmickObject.GIMMICK_TYPE.DROP, new Vector3(0, 3, 3)).name;
 			dropBroken = Gimmick(GimmickObject.GIMMICK_TYPE.DROP_BROKEN, new Vector3(2, 3, 3)).name;
 		});
-		scene.root.tag = "Player";
 		PlayerScene.Frames(9);
 		GameObject falling = GameObject.Find(drop);
 		float hp = Hp(scene);

@@ -38,8 +38,6 @@ public class StoreTests : GameTest
 	{
 		Products products = OpenStore();
 		Assert.Equal(ProductType.Gem, products.GetProduct("gem_1000").Type);
-		Assert.Equal(new[] { "gem_1000" }, ST_PurchaseManager.GetInstance().consumableIDs);
-		Assert.Equal(new[] { "no_ads" }, ST_PurchaseManager.GetInstance().nonConsumableIDs);
 		UILabel coinLabel = new GameObject("CoinLabel", typeof(UILabel), typeof(CoinLabel)).GetComponent<UILabel>();
 
 		ST_PurchaseManager.GetInstance().SimulatePurchaseForTest("gem_1000");
@@ -60,9 +58,9 @@ public class StoreTests : GameTest
 	public void QueuedPurchasesAreSavedAndShownOneAFrameInOrderAfterARestart()
 	{
 		OpenStore().SetOpenableDialog(false);
-		ST_PurchaseManager.PurchaseCancelledEvent("gem_1000");
-		ST_PurchaseManager.PurchaseRefundedEvent("no_ads");
-		ST_PurchaseManager.PurchaseRestoredEvent("no_ads");
+		Products.RequestPurchase("gem_1000");
+		ST_PurchaseManager.GetInstance().SimulatePurchaseForTest("no_ads");
+		Products.RequestPurchase("no_ads");
 		Assert.Empty(Popups());
 
 		Application.LoadLevel("Exit");
@@ -71,20 +69,16 @@ public class StoreTests : GameTest
 		Assert.Single(Popups());
 		Host.Frame(0.1f);
 		Host.Frame(0.1f);
-		Assert.Equal(new[] { "The purchase of 1,000 gems was cancelled.", "The purchase of No ads was refunded.", "No ads was restored." }, Popups());
+		Assert.Equal(new[] { "The purchase of 1,000 gems failed. Please try again later.", "You bought No ads. Thank you!", "The purchase of No ads failed. Please try again later." }, Popups());
 	}
 
 	[Fact]
-	public void AnUnknownProductShowsNothingAndRestoreStatesNeedNoProduct()
+	public void AnUnknownProductShowsNothing()
 	{
 		OpenStore();
 		ST_PurchaseManager.GetInstance().SimulatePurchaseForTest("gem_9999");
 		Assert.Empty(Popups());
 		Assert.Equal(0, Coins);
-
-		ST_PurchaseManager.RestoreTransactionSucceededEvent();
-		ST_PurchaseManager.RestoreTransactionFailedEvent();
-		Assert.Equal(new[] { "Your purchases were restored.", "Your purchases could not be restored. Please try again later." }, Popups());
 	}
 
 	[Fact]

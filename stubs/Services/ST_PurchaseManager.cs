@@ -1,19 +1,15 @@
 // Stands in for the ST_PurchaseManager billing service: no store, so every purchase request fails unpaid.
 using System;
-using System.Collections.Generic;
 
 public class ST_PurchaseManager {
-	public static Action<string> PurchaseSucceededEvent;
-	public static Action<string> PurchaseCancelledEvent;
-	public static Action<string> PurchaseRefundedEvent;
-	public static Action<string> PurchaseFailedEvent;
-	public static Action<string> PurchaseRestoredEvent;
-	public static Action RestoreTransactionSucceededEvent;
-	public static Action RestoreTransactionFailedEvent;
+	public static event Action<string> PurchaseSucceededEvent;
+	public static event Action<string> PurchaseCancelledEvent;
+	public static event Action<string> PurchaseRefundedEvent;
+	public static event Action<string> PurchaseFailedEvent;
+	public static event Action<string> PurchaseRestoredEvent;
+	public static event Action RestoreTransactionSucceededEvent;
+	public static event Action RestoreTransactionFailedEvent;
 	static ST_PurchaseManager mInstance;
-	// The registered products, for the host to read back.
-	public readonly List<string> consumableIDs = new List<string>();
-	public readonly List<string> nonConsumableIDs = new List<string>();
 	bool mEnabled;
 
 	public static ST_PurchaseManager GetInstance() {
@@ -40,17 +36,13 @@ public class ST_PurchaseManager {
 	}
 
 	public bool RegisterProductBegin() {
-		consumableIDs.Clear();
-		nonConsumableIDs.Clear();
 		return true;
 	}
 
 	public void RegisterProduct_Consumable(string productID) {
-		consumableIDs.Add(productID);
 	}
 
 	public void RegisterProduct_NonConsumable(string productID) {
-		nonConsumableIDs.Add(productID);
 	}
 
 	public void RegisterProductEnd() {

@@ -18,7 +18,8 @@ namespace UnityEngine
 			if (ext == ".prefab") return World.assets[path] = PrefabFile.Read(file);
 			asset = ext == ".png" || ext == ".jpg" ? new Texture() : (Object)new TextAsset(File.ReadAllBytes(file));
 			asset.name = Path.GetFileNameWithoutExtension(file);
-			return World.assets[path] = asset;
+			// Text is read anew on each load, so a file the map tool saved loads as saved.
+			return asset is TextAsset ? asset : World.assets[path] = asset;
 		}
 
 		public static Object Load(string path, Type systemTypeInstance) { var o = Load(path); return systemTypeInstance.IsInstanceOfType(o) ? o : null; }
