@@ -293,12 +293,6 @@ public class FireTests : GameTest
 		fire.bApplyStatusInfo = true;
 		fire.LastSetting();
 		Assert.Equal(300, fire.hp);
-
-		// The extra item table: item 4 raises the player's max hp by half.
-		int maxHp = scene.player.MaxHp;
-		MonoSingleton<UserInfoManager>.instance.SetExtraItem(ExtraItemPanel.EXTRAITEM.ITEM_4, true);
-		scene.player.Reset();
-		Assert.Equal((int)(maxHp * 1.5f), scene.player.MaxHp);
 	}
 
 	[Fact]

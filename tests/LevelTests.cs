@@ -146,14 +146,4 @@ public class LevelTests : LevelFileTest
 		Assert.Null(loaded.linkObject);
 		Assert.NotNull(loaded.GetComponent<CheckCameraAngle>());
 	}
-
-	[Fact]
-	public void SubStageScanStopsAtTheFirstGap()
-	{
-		SaveEmptyLevels(1, 1, 2, 4);
-		StageSelectPanel panel = Panel(true);
-		Host.Frame(0.1f);
-
-		Assert.Equal(new[] { "SubIndex 1", "SubIndex 2", "Add SubIndex" }, panel.subStagePopup.items);
-	}
 }

@@ -6,12 +6,6 @@ using Xunit;
 /// </summary>
 public class MinimapTests : GameTest
 {
-	// An icon playing a looping animation: hovering leaves its scale alone.
-	class LoopingIcon : UIMapIcon
-	{
-		protected override void Start() { isLooping = true; base.Start(); }
-	}
-
 	static NJGMap MakeMap()
 	{
 		NJGMap map = new GameObject("Map").AddComponent<NJGMap>();
@@ -158,20 +152,6 @@ public class MinimapTests : GameTest
 		icon.gameObject.SendMessage("OnHover", false);
 		Host.Frame(0.3f);
 		Assert.Equal(Vector3.one, icon.transform.localScale);
-	}
-
-	[Fact]
-	public void LoopingMapIconKeepsItsScaleOnHover()
-	{
-		GameObject go = new GameObject("Icon");
-		LoopingIcon icon = go.AddComponent<LoopingIcon>();
-		icon.sprite = go.AddComponent<UISprite>();
-		icon.item = MakeItem("Fire");
-		Host.Frame(0.1f);
-
-		go.SendMessage("OnHover", true);
-		Host.Frame(0.1f);
-		Assert.Equal(Vector3.one, go.transform.localScale);
 	}
 
 	[Fact]

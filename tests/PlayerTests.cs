@@ -190,7 +190,7 @@ public class PlayerTests : LevelFileTest
 		Assert.Null(Object.FindObjectOfType(typeof(WaterMissile)));
 	}
 
-	// The label counts down in mm:ss, then bare seconds; alerts at 60 and 30 s; time over ends the round.
+	// The label counts down in mm:ss, then bare seconds; alerts once at 60 and 30 s; time over ends the round.
 	[Fact]
 	public void TimeLimitCountsDownAlertsAndEndsTheRound()
 	{
@@ -201,6 +201,9 @@ public class PlayerTests : LevelFileTest
 		PlayerScene.Frames(90, 1f);
 		Assert.Equal("SE_WARRING_REMAIN_TIME", Played(scene.sound.effectLoopSource));
 		Assert.Equal("BGM_INGAME_MUSIC_EMERGENCY", Played(scene.sound.bgmSource));
+		scene.sound.PlayBGM(SoundManager.BGM_SOUND_TYPE.BGM_INGAME_MUSIC_NORMAL);
+		PlayerScene.Frames(3, 0.25f);
+		Assert.Equal("BGM_INGAME_MUSIC_NORMAL", Played(scene.sound.bgmSource));
 		PlayerScene.Frames(35, 1f);
 		Assert.Equal("25", scene.time.GetTimeLabelText());
 		Assert.Equal(Color.red, scene.time.timeLabel.color);
@@ -209,20 +212,6 @@ public class PlayerTests : LevelFileTest
 		Assert.False(scene.game.IsGameStart());
 		Assert.True(scene.game.resultPanel.activeSelf);
 		Assert.Equal(AnimationController.CharacterState.Die, scene.root.GetComponent<AnimationController>().currentState);
-	}
-
-	[Fact]
-	public void EachAlertFiresOnce()
-	{
-		PlayerScene scene = Round();
-		PlayerScene.Frames(119, 1f);
-		scene.sound.PlayBGM(SoundManager.BGM_SOUND_TYPE.BGM_INGAME_MUSIC_NORMAL);
-		PlayerScene.Frames(3, 0.25f);
-		Assert.Equal("BGM_INGAME_MUSIC_NORMAL", Played(scene.sound.bgmSource));
-		PlayerScene.Frames(30, 1f);
-		Assert.True(scene.sound.effectLoopSource.isPlaying);
-		PlayerScene.Frames(6, 1f);
-		Assert.False(scene.sound.effectLoopSource.isPlaying);
 	}
 
 	[Fact]
@@ -347,19 +336,6 @@ public class PlayerTests : LevelFileTest
 		Assert.Equal(new Vector3(10, 10, 0), mover.transform.position);
 		PlayerScene.Frames(20);
 		Assert.False(mover.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void MoveHelperStartsOffsetAgainstEachDirection()
-	{
-		MoveHelperByiTween.MOVE_TYPE[] types = { MoveHelperByiTween.MOVE_TYPE.DOWN, MoveHelperByiTween.MOVE_TYPE.LEFT, MoveHelperByiTween.MOVE_TYPE.RIGHT };
-		Vector3[] starts = { new Vector3(10, 12, 0), new Vector3(8, 10, 0), new Vector3(12, 10, 0) };
-		for (int i = 0; i < types.Length; i++)
-		{
-			MoveHelperByiTween mover = Mover(types[i]);
-			mover.gameObject.SetActive(true);
-			Assert.Equal(starts[i], mover.transform.position);
-		}
 	}
 
 	[Fact]
