@@ -152,9 +152,8 @@ public class EventFireSpread : DeployBaseObject {
             spawnFireIndex = (DeployBaseObject.OBJECT_TYPE)currentReader.Read<int>(MakeTag(this.gameObject.name, "event_spread_index"));
             bRootOnceSpread = currentReader.Read<bool>(MakeTag(this.gameObject.name, "event_once_spread"));
             spreadDistance = currentReader.Read<float>(MakeTag(this.gameObject.name, "event_spread_distance"));
-            // The stored times are widened on load. Stored 2 and 4 come back as 3 and 6.
-            spreadTimeMin = currentReader.Read<float>(MakeTag(this.gameObject.name, "event_spread_time_min")) + 1.0f;
-            spreadTimeMax = currentReader.Read<float>(MakeTag(this.gameObject.name, "event_spread_time_max"))+ 2.0f;
+            spreadTimeMin = currentReader.Read<float>(MakeTag(this.gameObject.name, "event_spread_time_min"));
+            spreadTimeMax = currentReader.Read<float>(MakeTag(this.gameObject.name, "event_spread_time_max"));
             // These tags may be missing from a file. When absent, the field keeps its default: 5
             // spreads, 5 distance, no drop item.
             if( currentReader.TagExists(MakeTag(this.gameObject.name,"event_spread_max_count")) )
@@ -168,6 +167,10 @@ public class EventFireSpread : DeployBaseObject {
             if (currentReader.TagExists(MakeTag(this.gameObject.name, "drop_collection_item")))
             {
                 dropCollectionItem = (DropItemManager.DROP_COLLECTION_INDEX)currentReader.Read<int>(MakeTag(this.gameObject.name, "drop_collection_item"));
+            }
+            if (currentReader.TagExists(MakeTag(this.gameObject.name, "drop_collection_lifetime")))
+            {
+                dropCollectionLifeTime = currentReader.Read<float>(MakeTag(this.gameObject.name, "drop_collection_lifetime"));
             }
         }
         return true;

@@ -213,17 +213,17 @@ public class FireObject : DeployBaseObject
 	        case 1:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                (FMDefines.STAGE_INDEX)MonoSingleton<SceneDataManager>.instance.GetStage(), (int)deployType);
-	        	data.ConvertDataForDiffcult((int)stageDiffcult.EASY);
+	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.EASY);
 	        	break;
 	        case 2:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                (FMDefines.STAGE_INDEX)MonoSingleton<SceneDataManager>.instance.GetStage(), (int)deployType);
-	        	data.ConvertDataForDiffcult((int)stageDiffcult.NORMAL);
+	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.NORMAL);
 	        	break;
 	        case 3:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                (FMDefines.STAGE_INDEX)MonoSingleton<SceneDataManager>.instance.GetStage(), (int)deployType);
-	        	data.ConvertDataForDiffcult((int)stageDiffcult.HARD);
+	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.HARD);
 	        	break;
 	       	default:
 	       		data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
@@ -263,17 +263,17 @@ public class FireObject : DeployBaseObject
 	        case 1:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                (FMDefines.STAGE_INDEX)MonoSingleton<SceneDataManager>.instance.GetStage(), (int)deployType);
-	        	data.ConvertDataForDiffcult((int)stageDiffcult.EASY);
+	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.EASY);
 	        	break;
 	        case 2:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                (FMDefines.STAGE_INDEX)MonoSingleton<SceneDataManager>.instance.GetStage(), (int)deployType);
-	        	data.ConvertDataForDiffcult((int)stageDiffcult.NORMAL);
+	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.NORMAL);
 	        	break;
 	        case 3:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                FMDefines.STAGE_INDEX.RUINCITY, (int)deployType);
-	        	data.ConvertDataForDiffcult((int)stageDiffcult.HARD);
+	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.HARD);
 	        	break;
 	       	default:
 	       		data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(

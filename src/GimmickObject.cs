@@ -157,6 +157,10 @@ public class GimmickObject : DeployBaseObject
 			{
 				bFireAttack = reader.Read<bool>(MakeTag(gameObject.name,"is_fire_attack"));
 			}
+			if( reader.TagExists(MakeTag(gameObject.name,"fire_attack_power")) == true)
+			{
+				fireAttackPower = reader.Read<float>(MakeTag(gameObject.name,"fire_attack_power"));
+			}
 		}
 		return true;
 	}

@@ -90,6 +90,7 @@ public class MoveHelperByiTween : MonoBehaviour
         }
         
         endPosition = originalStartPos;
+        transform.position = originalStartPos;
         switch (type)
         {
             case MOVE_TYPE.UP:
@@ -149,6 +150,7 @@ public class MoveHelperByiTween : MonoBehaviour
         // The tween is started from Update on the next frame, while the offset applied here keeps
         // the object from showing at rest before it moves.
         bStartAnimation = true;
+        curTime = 0f;
         if (bAutoStart)
         {
 
@@ -157,6 +159,7 @@ public class MoveHelperByiTween : MonoBehaviour
                 originalStartPos = transform.position;
                 bFirstPositonSetOk = true;
             }
+            transform.position = originalStartPos;
             switch (type)
             {
                 case MOVE_TYPE.UP:

@@ -88,6 +88,7 @@ public class UserInfoManager : MonoSingleton<UserInfoManager> {
 	public void SetClearedTutorial(bool iIsCleared)
 	{
 		mClearedTutorial=iIsCleared;
+		ES2.Save(mClearedTutorial,MakeFileTag(mKeyClearedTutorial));
 	}
 	public bool IsClearedTutorial()
 	{

@@ -26,6 +26,8 @@ public class LevelTests : LevelFileTest
 		marker.linkObject = gimmick.gameObject;
 		marker.spawnFireIndex = DeployBaseObject.OBJECT_TYPE.FIRE_LARGE;
 		marker.spreadDistance = 4;
+		marker.dropCollectionLifeTime = 10;
+		gimmick.fireAttackPower = 30;
 		EventFireTrigger trigger = Deploy<EventFireTrigger>(DeployBaseObject.OBJECT_TYPE.EVENT_FIRE_TRIGGER, new Vector3(6, 0, 6));
 		trigger.gimmickObject = gimmick.gameObject.AddComponent<CheckCameraAngle>();
 		string[] names = { fire.name, gimmick.name, held.name, marker.name, trigger.name };
@@ -55,6 +57,7 @@ public class LevelTests : LevelFileTest
 		Assert.Equal(gimmick2.gameObject, marker2.linkObject);
 		Assert.Equal(DeployBaseObject.OBJECT_TYPE.FIRE_LARGE, marker2.spawnFireIndex);
 		Assert.Equal(4f, marker2.spreadDistance);
+		Assert.Equal(new[] { 2f, 4f, 10f, 30f }, new[] { marker2.spreadTimeMin, marker2.spreadTimeMax, marker2.dropCollectionLifeTime, gimmick2.fireAttackPower });
 		Assert.Equal(gimmick2.GetComponent<CheckCameraAngle>(), trigger2.gimmickObject);
 		Assert.Equal(new Vector3(6, 0, 6), trigger2.transform.position);
 	}

@@ -352,8 +352,8 @@ public class PlayerTests : LevelFileTest
 		from.gameObject.SetActive(true);
 		PlayerScene.Frames(8);
 
-		Assert.Equal(12.4f, loop.transform.position.x, 2);
-		Assert.Equal(11.6f, pingPong.transform.position.x, 2);
-		Assert.Equal(14f, from.transform.position.x, 2);
+		Assert.Equal(11.2f, loop.transform.position.x, 2);
+		Assert.Equal(10.8f, pingPong.transform.position.x, 2);
+		Assert.Equal(12f, from.transform.position.x, 2);
 	}
 }
