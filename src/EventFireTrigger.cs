@@ -68,12 +68,12 @@ public class EventFireTrigger : DeployBaseObject {
         if (gimmickObject == null)
             return;
 
-        // bStartEventFire is never cleared, so the effect plays once. With the 0.45 s step, rings
-        // 0, 1 and 2 appear over about 0.9 s.
+        // bStartEventFire is never cleared, so the effect plays once. With the 0.45 s step and the
+        // default maxSpreadCount of 3, rings 0, 1 and 2 appear over about 0.9 s.
         if( bStartEventFire )
         {
             curTime += Time.deltaTime;
-            if( curTime > spreadTargetTime &&  currentSpreadCount < 3 )
+            if( curTime > spreadTargetTime &&  currentSpreadCount < maxSpreadCount )
             {
                 SpreadFire(currentSpreadCount++);              
                 curTime = 0;                

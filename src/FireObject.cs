@@ -52,6 +52,7 @@ public class FireObject : DeployBaseObject
     //particle size change
     private List<float> originalParticleSizeList;
     private bool bReviveFire = false;
+    private bool bDestroyed = false;
     private float reviveHp;
     private float reviveSpeed = 120.0f;
     private GameObject parentSpreadObejct;
@@ -510,6 +511,12 @@ public class FireObject : DeployBaseObject
     }
 
     private void DestroyFire() {
+        // Hits in the same frame can all reach 0 hp before Destroy takes effect; only the first
+        // puts the fire out.
+        if(bDestroyed) {
+            return;
+        }
+        bDestroyed = true;
         // Only a root fire or a standalone fire drops a collection item. Spread children never do.
         if(bChildSpreadObject==false && dropCollectionItem != DropItemManager.DROP_COLLECTION_INDEX.NONE_COLLETION_ITEM) {
             GameObject go = DropItemManager.Instance.DropCollectionItem(dropCollectionItem, transform.position, dropCollectionLifeTime);

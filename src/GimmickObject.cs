@@ -567,7 +567,7 @@ public class GimmickObject : DeployBaseObject
 		// 수중 폭발일 경우 체크
 		if( gimmickType == GimmickObject.GIMMICK_TYPE.EXPLOSION_BY_WATER )
 		{
-			if( theCollision.gameObject.layer == LayerMask.NameToLayer("Water") )
+			if( theCollision.gameObject.layer == LayerMask.NameToLayer("Water") && bSetRigidBody == false )
 			{
 				ExplosionDefault();
 				return;

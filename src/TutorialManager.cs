@@ -271,6 +271,7 @@ public class TutorialManager : MonoSingleton<TutorialManager> {
 				
 				currentIndex = TUTORIAL_INDEX.WATER_ON_OFF;
 
+				oldPlayerPos = Camera.main.transform.position;
 				moveDistance = 0.0f;
 				
 			}

@@ -14,6 +14,12 @@ public class UILabelWorldName : MonoBehaviour {
 		}
 	}
 	
+	void OnDestroy () {
+		if(NJGMap.instance != null) {
+			NJGMap.instance.onWorldNameChanged -= OnNameChanged;
+		}
+	}
+	
 	void OnNameChanged (string worldName){
 		label.text = worldName;
 	}

@@ -163,6 +163,8 @@ public class UISpawnManager : MonoBehaviour {
 	
 	public	void	FlowTextSpawnCritical( Vector3 pos , string text , Color color )
 	{
+		if( uiList2 == null )
+			return;
 		foreach( GameObject _insObject in uiList2 )
 		{
 			if( _insObject.activeSelf == false )

@@ -911,9 +911,8 @@ public class UserInfoManager : MonoSingleton<UserInfoManager> {
 
 	public bool IsEasyStageClear(int iStage)
 	{
-		// Needs at least two rank entries for iStage. Unlike the overload below, nothing pads the
-		// list here.
-		return subStageRankList[iStage][1]!=0;
+		// GetSubStageRank pads the list, so a stage with no ranks yet reads as not cleared.
+		return GetSubStageRank(iStage, 1)!=0;
 	}
 
 
@@ -1125,9 +1124,9 @@ public class UserInfoManager : MonoSingleton<UserInfoManager> {
         {
             equipItemInfo = ES2.LoadList<int>(MakeFileTag("equip_item_info"));
 
-            if(equipItemInfo.Count>=(int)EquipItem.ITEM_CATEGORY.ITEM_SIZE)
+            if(equipItemInfo.Count<(int)EquipItem.ITEM_CATEGORY.ITEM_SIZE)
             {
-                for(int i=equipItemInfo.Count-1; i <(int)EquipItem.ITEM_CATEGORY.ITEM_SIZE;i++)
+                for(int i=equipItemInfo.Count; i <(int)EquipItem.ITEM_CATEGORY.ITEM_SIZE;i++)
                 {
                     equipItemInfo.Add((int)EquipItem.ITEM_INDEX.NONE);
                 }

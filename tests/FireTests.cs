@@ -11,9 +11,11 @@ public class FireTests : GameTest
 	// The gameplay scene with the fire side (a fire prefab per size with particles, smoke, camera
 	// check and map item; effects; pick-ups; HUD templates), stage 1 on easy, the shipped level
 	// Stage1_0 (small fire at z 4, large at z 8) loaded and the round started.
-	void Build(bool spreadingMedium = false)
+	void Build(bool spreadingMedium = false, bool criticalText = true)
 	{
 		scene = new PlayerScene("gameplay").FireSide();
+		if (!criticalText)
+			scene.spawn.flowTextLabelImage = null;
 		foreach (GameObject prefab in scene.deploy.prefabList.Take(4))
 		{
 			prefab.GetComponent<FireObject>().bSpreadOnce = false;
@@ -26,6 +28,15 @@ public class FireTests : GameTest
 		scene.deploy.Load(1, 0);
 		scene.game.GameStart();
 		Host.Frame(0.1f);
+	}
+
+	// Runs its action in the next frame's Update, where Destroy waits for the frame's end as it
+	// does for physics messages.
+	class InFrame : MonoBehaviour
+	{
+		public System.Action action;
+
+		void Update() { action(); Destroy(this); }
 	}
 
 	FireObject Deploy(Kind type, Vector3 pos)
@@ -180,6 +191,13 @@ public class FireTests : GameTest
 		Assert.Equal("4", Label(countdown).text);
 		PlayerScene.Frames(40, 0.1f);
 		Assert.True(item == null && countdown == null && smoke == null);
+
+		// Two missiles reaching the last hp in one frame put the fire out once.
+		FireObject small = Fire("FIRE_SMALL_0");
+		coin = user.GetUserCoin() + small.coin;
+		scene.root.AddComponent<InFrame>().action = () => { JetHit(small, 1000); JetHit(small, 1000); };
+		Host.Frame(0.1f);
+		Assert.Equal(coin, user.GetUserCoin());
 	}
 
 	[Fact]
@@ -256,6 +274,16 @@ public class FireTests : GameTest
 		scene.deploy.DeleteObject(large.gameObject);
 		Host.Frame(0.1f);
 		Assert.True(mark == null);
+	}
+
+	[Fact]
+	public void CriticalWithoutCriticalTextStillHurtsTheFire()
+	{
+		Build(criticalText: false);
+		FireObject large = Deploy(Kind.FIRE_LARGE, new Vector3(-5, 0, 20));
+		Hit(large, large.transform.position - Vector3.forward, Vector3.forward, 10, false);
+		Assert.Equal(1, Count("CriticalHit(Clone)"));
+		Assert.True(Size(large) < 1f);
 	}
 
 	[Fact]

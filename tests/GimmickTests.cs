@@ -156,6 +156,9 @@ public class GimmickTests : LevelFileTest
 		GameObject pool = new GameObject("Pool") { layer = LayerMask.NameToLayer("Water") };
 		GameObject.Find(water).SendMessage("OnCollisionEnter", new Collision(pool));
 		Assert.True(GameObject.Find(water).GetComponent<Rigidbody>().velocity.y > 0);
+		int blasts = Named("Explosion(Clone)").Length;
+		GameObject.Find(water).SendMessage("OnCollisionEnter", new Collision(pool));
+		Assert.Equal(blasts, Named("Explosion(Clone)").Length);
 		PlayerScene.Frames(31);
 		Assert.Null(GameObject.Find(water));
 

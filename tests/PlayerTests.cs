@@ -336,6 +336,9 @@ public class PlayerTests : LevelFileTest
 		Assert.Equal(new Vector3(10, 10, 0), mover.transform.position);
 		PlayerScene.Frames(20);
 		Assert.False(mover.gameObject.activeSelf);
+		mover.gameObject.SetActive(true);
+		PlayerScene.Frames(1);
+		Assert.True(mover.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -67,6 +67,14 @@ public class SaveDataTests : GameTest
 		Assert.Equal(0.2f, user.GetUserEquipCriticalDamageRate());
 		Assert.Equal(0.5f, user.GetUserEquipHpRecoveryRate());
 		Assert.Equal(0, user.GetUserEquipHP(EquipItem.ITEM_CATEGORY.SUIT));
+
+		// A full list is saved back at its size; a shorter one gets empty slots.
+		string tag = user.MakeFileTag("equip_item_info");
+		user.AddEquipItem(EquipItem.ITEM_CATEGORY.SUIT, EquipItem.ITEM_INDEX.NONE);
+		Assert.Equal((int)EquipItem.ITEM_CATEGORY.ITEM_SIZE, ES2.LoadList<int>(tag).Count);
+		ES2.Save<int>(new List<int> { (int)EquipItem.ITEM_INDEX.FIRE_HELMET }, tag);
+		user = Restart();
+		Assert.Equal(EquipItem.ITEM_INDEX.NONE, user.GetEquipItem(EquipItem.ITEM_CATEGORY.BOOTS));
 	}
 
 	[Fact]
@@ -96,6 +104,7 @@ public class SaveDataTests : GameTest
 		Assert.False(user.IsSubStageClear(1, UserInfoManager.STAGE_HARD));
 		Assert.Equal(1, user.GetStageClearCount(UserInfoManager.STAGE_NORMAL));
 		Assert.Equal(1, user.GetClearRankStage(2));
+		Assert.False(user.IsEasyStageClear(2));
 	}
 
 	[Fact]

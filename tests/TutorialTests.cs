@@ -175,8 +175,11 @@ public class TutorialTests : LevelFileTest
 		Ok();
 		tutorial.Walk(7);
 		PlayerScene.Frames(30);
+		// Confirmed with the camera more than 6 units from the player, the camera step still waits.
+		tutorial.scene.playerCamera.transform.localPosition = new Vector3(0, 4, -8);
 		Assert.Equal(Text("tutorial_control_camera"), Ok());
-		Ok();
+		PlayerScene.Frames(1);
+		Assert.Equal(Text("tutorial_water_on_off"), Ok());
 		PlayerScene.Frames(31);
 		Assert.Equal(Text("tutorial_switch_speed"), Ok());
 		tutorial.Walk(7);
