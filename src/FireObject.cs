@@ -211,17 +211,17 @@ public class FireObject : DeployBaseObject
         if(bApplyStatusInfo==false) {
 	        FIRE_INFO_DATA data = null;
 	        switch(MonoSingleton<SceneDataManager>.instance.GetSubStage()){
-	        case 1:
+	        case (int)stageDiffcult.EASY:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                (FMDefines.STAGE_INDEX)MonoSingleton<SceneDataManager>.instance.GetStage(), (int)deployType);
 	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.EASY);
 	        	break;
-	        case 2:
+	        case (int)stageDiffcult.NORMAL:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                (FMDefines.STAGE_INDEX)MonoSingleton<SceneDataManager>.instance.GetStage(), (int)deployType);
 	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.NORMAL);
 	        	break;
-	        case 3:
+	        case (int)stageDiffcult.HARD:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                (FMDefines.STAGE_INDEX)MonoSingleton<SceneDataManager>.instance.GetStage(), (int)deployType);
 	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.HARD);
@@ -261,17 +261,17 @@ public class FireObject : DeployBaseObject
         	// effect.
         	FIRE_INFO_DATA data = null;
 	        switch(MonoSingleton<SceneDataManager>.instance.GetSubStage()){
-	        case 1:
+	        case (int)stageDiffcult.EASY:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                (FMDefines.STAGE_INDEX)MonoSingleton<SceneDataManager>.instance.GetStage(), (int)deployType);
 	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.EASY);
 	        	break;
-	        case 2:
+	        case (int)stageDiffcult.NORMAL:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                (FMDefines.STAGE_INDEX)MonoSingleton<SceneDataManager>.instance.GetStage(), (int)deployType);
 	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.NORMAL);
 	        	break;
-	        case 3:
+	        case (int)stageDiffcult.HARD:
 	        	data = MonoSingleton<CSVTextFileManager>.instance.GetFireInfoData(
 	                FMDefines.STAGE_INDEX.RUINCITY, (int)deployType);
 	        	if(data != null) data.ConvertDataForDiffcult((int)stageDiffcult.HARD);

@@ -54,16 +54,16 @@ public class GlobalUtil : MonoBehaviour {
 		// 층별 체크, 에상라운드싱 1층
 		if( MonoSingleton<SceneDataManager>.instance.GetStage() == 1)
 		{
-			if( playerPos.y >= -0.06032759f && playerPos.y <= 4.192296f)
+			if( playerPos.y >= FMDefines.STAGE_1_FLOOR_1_MIN && playerPos.y <= FMDefines.STAGE_1_FLOOR_1_MAX)
 			{
-				if( objectPos.y >= -0.06032759f && objectPos.y <= 4.192296f)
+				if( objectPos.y >= FMDefines.STAGE_1_FLOOR_1_MIN && objectPos.y <= FMDefines.STAGE_1_FLOOR_1_MAX)
 				{
 					return true;	
 				}
 				
-			}else if( playerPos.y >= 4.278823f && playerPos.y <= 11.011f )
+			}else if( playerPos.y >= FMDefines.STAGE_1_FLOOR_2_MIN && playerPos.y <= FMDefines.STAGE_1_FLOOR_2_MAX )
 			{
-				if( objectPos.y >= 4.278823f && objectPos.y <= 11.011f )
+				if( objectPos.y >= FMDefines.STAGE_1_FLOOR_2_MIN && objectPos.y <= FMDefines.STAGE_1_FLOOR_2_MAX )
 				{
 					return true;	
 				}
@@ -74,43 +74,43 @@ public class GlobalUtil : MonoBehaviour {
 		{
 			
 			// 1층
-			if( playerPos.y >= -13.9755f && playerPos.y <= -9.526057f)
+			if( playerPos.y >= FMDefines.STAGE_7_FLOOR_1_MIN && playerPos.y <= FMDefines.STAGE_7_FLOOR_1_MAX)
 			{
-				if( objectPos.y >= -13.9755f && objectPos.y <= -9.526057f)
+				if( objectPos.y >= FMDefines.STAGE_7_FLOOR_1_MIN && objectPos.y <= FMDefines.STAGE_7_FLOOR_1_MAX)
 				{
 					return true;	
 				}
 				
-			}else if( playerPos.y >= -8.89506f && playerPos.y <= -3.935106f )
+			}else if( playerPos.y >= FMDefines.STAGE_7_FLOOR_2_MIN && playerPos.y <= FMDefines.STAGE_7_FLOOR_2_MAX )
 			{
-				if( objectPos.y >= -8.89506f && objectPos.y <= -3.935106f )
+				if( objectPos.y >= FMDefines.STAGE_7_FLOOR_2_MIN && objectPos.y <= FMDefines.STAGE_7_FLOOR_2_MAX )
 				{
 					return true;	
 				}
 			// 2층
-			}else if( playerPos.y >= -3.666324f && playerPos.y <= 1.226363f )
+			}else if( playerPos.y >= FMDefines.STAGE_7_FLOOR_3_MIN && playerPos.y <= FMDefines.STAGE_7_FLOOR_3_MAX )
 			{
-				if( objectPos.y >= -3.666324f && objectPos.y <= 1.226363f )
+				if( objectPos.y >= FMDefines.STAGE_7_FLOOR_3_MIN && objectPos.y <= FMDefines.STAGE_7_FLOOR_3_MAX )
 				{
 					return true;	
 				}
-			}else if( playerPos.y >= 1.495257f && playerPos.y <= 6.470576f )
+			}else if( playerPos.y >= FMDefines.STAGE_7_FLOOR_4_MIN && playerPos.y <= FMDefines.STAGE_7_FLOOR_4_MAX )
 			{
-				if( objectPos.y >= 1.495257f && objectPos.y <= 6.470576f )
+				if( objectPos.y >= FMDefines.STAGE_7_FLOOR_4_MIN && objectPos.y <= FMDefines.STAGE_7_FLOOR_4_MAX )
 				{
 					return true;	
 				}
 			// 3층
-			}else if( playerPos.y >= 6.738727f && playerPos.y <= 11.71213f )
+			}else if( playerPos.y >= FMDefines.STAGE_7_FLOOR_5_MIN && playerPos.y <= FMDefines.STAGE_7_FLOOR_5_MAX )
 			{
-				if( objectPos.y >= 6.738727f && objectPos.y <= 11.71213f )
+				if( objectPos.y >= FMDefines.STAGE_7_FLOOR_5_MIN && objectPos.y <= FMDefines.STAGE_7_FLOOR_5_MAX )
 				{
 					return true;	
 				}
 				
-			}else if( playerPos.y >= 12.39974f && playerPos.y <= 20f )
+			}else if( playerPos.y >= FMDefines.STAGE_7_FLOOR_6_MIN && playerPos.y <= FMDefines.STAGE_7_FLOOR_6_MAX )
 			{
-				if( objectPos.y >= 12.39974f && objectPos.y <= 20f )
+				if( objectPos.y >= FMDefines.STAGE_7_FLOOR_6_MIN && objectPos.y <= FMDefines.STAGE_7_FLOOR_6_MAX )
 				{
 					return true;	
 				}

@@ -316,23 +316,23 @@ public class PlayerObject : MonoBehaviour
 
 		MaxHp = baseHp + playerEquip.GetHP();
 		
-		playerController.SetSpeed(10.0f + playerEquip.GetSpeed());
-		playerController.SetEquipPower(baseHp + playerEquip.GetPower ());
-		playerController.SetEquipRange(1400 + playerEquip.GetRange());
+		playerController.SetSpeed(FMDefines.BaseSpeed + playerEquip.GetSpeed());
+		playerController.SetEquipPower(FMDefines.BasePower + playerEquip.GetPower ());
+		playerController.SetEquipRange(FMDefines.BaseRange + playerEquip.GetRange());
 		
 		if (MonoSingleton<UserInfoManager>.instance.GetExtraItem(ExtraItemPanel.EXTRAITEM.ITEM_1))
 		{
-			playerController.SetEquipPower((int)(((baseHp + playerEquip.GetPower()) * (1.0f+MonoSingleton<CSVTextFileManager>.instance.GetExtraItemInfo(0).GetIncreaseRate())))+5);
+			playerController.SetEquipPower((int)(((FMDefines.BasePower + playerEquip.GetPower()) * (1.0f+MonoSingleton<CSVTextFileManager>.instance.GetExtraItemInfo(0).GetIncreaseRate())))+5);
 		}
 	
 		if (MonoSingleton<UserInfoManager>.instance.GetExtraItem(ExtraItemPanel.EXTRAITEM.ITEM_2))
 		{
-			playerController.SetEquipRange((int)((1400 + playerEquip.GetRange())*(1.0f+MonoSingleton<CSVTextFileManager>.instance.GetExtraItemInfo(1).GetIncreaseRate())));
+			playerController.SetEquipRange((int)((FMDefines.BaseRange + playerEquip.GetRange())*(1.0f+MonoSingleton<CSVTextFileManager>.instance.GetExtraItemInfo(1).GetIncreaseRate())));
 		}
 
 		if (MonoSingleton<UserInfoManager>.instance.GetExtraItem(ExtraItemPanel.EXTRAITEM.ITEM_3))
 		{
-			playerController.SetSpeed((10.0f + playerEquip.GetSpeed()) * (1.0f+MonoSingleton<CSVTextFileManager>.instance.GetExtraItemInfo(2).GetIncreaseRate()));
+			playerController.SetSpeed((FMDefines.BaseSpeed + playerEquip.GetSpeed()) * (1.0f+MonoSingleton<CSVTextFileManager>.instance.GetExtraItemInfo(2).GetIncreaseRate()));
 		}
 		
 		if (MonoSingleton<UserInfoManager>.instance.GetExtraItem(ExtraItemPanel.EXTRAITEM.ITEM_4))

@@ -129,7 +129,7 @@ public class TimeManager : MonoBehaviour {
 		if(bTimeCheck == false || timeLabel == null) return;
 		
 		// Sub-stage 99 shows "99:99" and never counts down, so OnTimeOver is never sent.
-		if(MonoSingleton<SceneDataManager>.instance.GetSubStage() == 99) {
+		if(MonoSingleton<SceneDataManager>.instance.GetSubStage() == (int)stageDiffcult.FREE_STAGE) {
 			timeLabel.text = "99:99";
 			return;
 		}

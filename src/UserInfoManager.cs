@@ -839,7 +839,7 @@ public class UserInfoManager : MonoSingleton<UserInfoManager> {
 		int subCnt=0;
 
 		// There are 10 real stages of 3 difficulties each, giving 30.
-		for(int i=0; i<13;i++)
+		for(int i=0; i<(int)FMDefines.STAGE_INDEX.MAX_COUNT;i++)
 		{
 			if(!IsNullStage(i))
 			{
@@ -863,8 +863,8 @@ public class UserInfoManager : MonoSingleton<UserInfoManager> {
 		}
 
 		// The 13 slots must agree with the loops in GetAllSubStagesCount and the clear checks.
-		subStageRankList=new List<int>[13];
-        for (int i = 0; i < 13; i++)
+		subStageRankList=new List<int>[(int)FMDefines.STAGE_INDEX.MAX_COUNT];
+        for (int i = 0; i < (int)FMDefines.STAGE_INDEX.MAX_COUNT; i++)
         {
 	
 			if(ES2.Exists(MakeFileTag(string.Format("sub_stage_rank_list_{0}",i))))
@@ -912,7 +912,7 @@ public class UserInfoManager : MonoSingleton<UserInfoManager> {
 	public bool IsEasyStageClear(int iStage)
 	{
 		// GetSubStageRank pads the list, so a stage with no ranks yet reads as not cleared.
-		return GetSubStageRank(iStage, 1)!=0;
+		return GetSubStageRank(iStage, STAGE_EASY)!=0;
 	}
 
 
@@ -934,7 +934,7 @@ public class UserInfoManager : MonoSingleton<UserInfoManager> {
 				}
 			}
 
-			if(!IsNullStage(i) && subStageRankList[i][1]==0)
+			if(!IsNullStage(i) && subStageRankList[i][STAGE_EASY]==0)
 			{
 				return false;
 			}
@@ -997,7 +997,7 @@ public class UserInfoManager : MonoSingleton<UserInfoManager> {
 				}
 			}
 
-            if(!IsNullStage(i) && subStageRankList[i][2]==0)
+            if(!IsNullStage(i) && subStageRankList[i][STAGE_NORMAL]==0)
 			{
 				return false;
 			}
@@ -1023,7 +1023,7 @@ public class UserInfoManager : MonoSingleton<UserInfoManager> {
 				}
 			}
 					
-			if(!IsNullStage(i) && subStageRankList[i][3]==0)
+			if(!IsNullStage(i) && subStageRankList[i][STAGE_HARD]==0)
 			{
 				return false;
 			}
@@ -1060,9 +1060,9 @@ public class UserInfoManager : MonoSingleton<UserInfoManager> {
 	/// </summary>
 	private bool IsNullStage(int stage)
 	{
-		if(stage==0) return true;
-		if(stage==2) return true;
-		if(stage==4) return true;
+		if(stage==(int)FMDefines.STAGE_INDEX.NONE_0) return true;
+		if(stage==(int)FMDefines.STAGE_INDEX.NONE_2) return true;
+		if(stage==(int)FMDefines.STAGE_INDEX.NONE_4) return true;
 		
 		return false;
 	}
