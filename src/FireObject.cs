@@ -358,8 +358,7 @@ public class FireObject : DeployBaseObject
             // missile to the fire's center. centerObject, when set, replaces this transform as
             // that center.
             float angleWithDir = Vector3.Angle(dir, angle);
-            float cutLine = Vector3.Angle(dir, angle);
-            cutLine = 25.0f * (1.0f - angleWithDir / 100.0f);
+            float cutLine = 25.0f * (1.0f - angleWithDir / 100.0f);
             if(cutLine < 0) {
                 cutLine =0;
             }
@@ -659,7 +658,7 @@ public class FireObject : DeployBaseObject
     IEnumerator Shake()
     {
         float elapsed = 0.0f;
-        Vector3 originalCamPos = transform.position;
+        Vector3 originalPos = transform.position;
         while (elapsed < 0.35f) 
         {
             elapsed += Time.deltaTime;          
@@ -671,10 +670,10 @@ public class FireObject : DeployBaseObject
             float y = UnityEngine.Random.value * 0.2f - 0.1f;
             x *= 4.0f * damper;
             y *= 4.0f * damper;
-            transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
+            transform.position = new Vector3(originalPos.x + x, originalPos.y + y, originalPos.z);
             yield return null;            
         }
-        transform.position = originalCamPos;
+        transform.position = originalPos;
     }
 
     public void AddChildSpreadObject(GameObject ob) {

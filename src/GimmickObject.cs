@@ -469,7 +469,7 @@ public class GimmickObject : DeployBaseObject
 			return;
 		}
 		
-		int index = UnityEngine.Random.Range(0,linkFireObjectList.Count);;
+		int index = UnityEngine.Random.Range(0,linkFireObjectList.Count);
 		for( int i = 0 ; i < linkFireObjectList.Count ; i++)
 		{
 			if( i != index )

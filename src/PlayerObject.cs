@@ -82,9 +82,9 @@ public class PlayerObject : MonoBehaviour
 			y *= 0.6f * damper;
             x = 0;
 
-			Vector3 test = transform.up * (Random.value * 0.2f - 0.1f);
-			test *= 0.6f * damper;
-			transform.position = new Vector3(originalPos.x + test.x, originalPos.y + test.y, originalPos.z + test.z);
+			Vector3 offset = transform.up * (Random.value * 0.2f - 0.1f);
+			offset *= 0.6f * damper;
+			transform.position = new Vector3(originalPos.x + offset.x, originalPos.y + offset.y, originalPos.z + offset.z);
 			
 			yield return null;
 		}
@@ -249,11 +249,10 @@ public class PlayerObject : MonoBehaviour
 			return;
 
 		int oldHp = (int)currentHp;
-		int curHp = (int)currentHp;
 
 		currentHp -= damage;
 
-		curHp = (int)currentHp;
+		int curHp = (int)currentHp;
 
 		if (oldHp != curHp && !bDamageFlash)
 		{
@@ -280,7 +279,7 @@ public class PlayerObject : MonoBehaviour
 			currentHp = 0;
 				
 			if(!isEditMode)
-				((Component) GameManager.Instance).gameObject.SendMessage("OnPlayerDie");
+				GameManager.Instance.gameObject.SendMessage("OnPlayerDie");
 			
 			bDie = true;
 			
@@ -353,9 +352,9 @@ public class PlayerObject : MonoBehaviour
 		damageSprite.alpha = 1.0f - (currentHp / MaxHp);
 
 		GetComponent<CapsuleCollider>().height = 2;
-		Vector3 vector3 = transform.position;
-        vector3.y += Time.deltaTime;
-        transform.position = vector3;
+		Vector3 position = transform.position;
+        position.y += Time.deltaTime;
+        transform.position = position;
 
 		mTotalDamage = 0;
 
@@ -392,9 +391,9 @@ public class PlayerObject : MonoBehaviour
 
 		damageSprite.alpha = 1.0f - (currentHp / MaxHp);
 		GetComponent<CapsuleCollider>().height = 2;
-        Vector3 vector31 = transform.position;
-        vector31.y += Time.deltaTime;
-        transform.position = vector31;
+        Vector3 position = transform.position;
+        position.y += Time.deltaTime;
+        transform.position = position;
 		
 		playerController.EnableMove(true);
 		
