@@ -18,9 +18,9 @@ public class UISpawnManager : MonoBehaviour {
 	public GameObject countObject;
 	public GameObject playerHead;
 	
-	List < GameObject > uiList;
-	List < GameObject > uiList2;
-	List < GameObject > uiList2_background;
+	List < GameObject > flowTextList;
+	List < GameObject > flowTextImageList;
+	List < GameObject > flowTextBackgroundList;
 	public int cacheCount = 20;
 	public bool bDebug = false;
 	
@@ -54,42 +54,42 @@ public class UISpawnManager : MonoBehaviour {
 	
 	void Start () {
 		
-		uiList = new List< GameObject >();
+		flowTextList = new List< GameObject >();
 		
 		for( int i = 0 ; i < cacheCount ; i ++ )
 		{
 			GameObject _insObject = GameObject.Instantiate( flowTextLabel ) as GameObject;
 			_insObject.transform.parent = this.transform;
 			
-			uiList.Add( _insObject );
+			flowTextList.Add( _insObject );
 			
 			_insObject.SetActive( false );
 		}
 
-		// Without flowTextLabelImage, the image and background pools are never built, so uiList2
-		// and uiList2_background stay null.
+		// Without flowTextLabelImage, the image and background pools are never built, so
+		// flowTextImageList and flowTextBackgroundList stay null.
 		if( flowTextLabelImage == null )
 			return;
-		uiList2 = new List< GameObject >();
+		flowTextImageList = new List< GameObject >();
 		
 		for( int i = 0 ; i < 8 ; i ++ )
 		{
 			GameObject _insObject = GameObject.Instantiate( flowTextLabelImage ) as GameObject;
 			_insObject.transform.parent = this.transform;
 			
-			uiList2.Add( _insObject );
+			flowTextImageList.Add( _insObject );
 			
 			_insObject.SetActive( false );
 		}
 
-		uiList2_background = new List< GameObject >();
+		flowTextBackgroundList = new List< GameObject >();
 		
 		for( int i = 0 ; i < 8 ; i ++ )
 		{
 			GameObject _insObject = GameObject.Instantiate( flowTextLabelBackground ) as GameObject;
 			_insObject.transform.parent = this.transform;
 			
-			uiList2_background.Add( _insObject );
+			flowTextBackgroundList.Add( _insObject );
 			
 			_insObject.SetActive( false );
 		}
@@ -146,7 +146,7 @@ public class UISpawnManager : MonoBehaviour {
 	{
 		// Takes the first inactive pooled label. If all cacheCount labels are active, the text is
 		// dropped. A label is reused only after it goes inactive again.
-		foreach( GameObject _insObject in uiList )
+		foreach( GameObject _insObject in flowTextList )
 		{
 			if( _insObject.activeSelf == false )
 			{
@@ -163,9 +163,9 @@ public class UISpawnManager : MonoBehaviour {
 	
 	public	void	FlowTextSpawnCritical( Vector3 pos , string text , Color color )
 	{
-		if( uiList2 == null )
+		if( flowTextImageList == null )
 			return;
-		foreach( GameObject _insObject in uiList2 )
+		foreach( GameObject _insObject in flowTextImageList )
 		{
 			if( _insObject.activeSelf == false )
 			{
@@ -182,7 +182,7 @@ public class UISpawnManager : MonoBehaviour {
 			}
 		}
 
-		foreach( GameObject _insObject in uiList2_background )
+		foreach( GameObject _insObject in flowTextBackgroundList )
 		{
 			if( _insObject.activeSelf == false )
 			{
@@ -207,7 +207,7 @@ public class UISpawnManager : MonoBehaviour {
 	
 	public	void	FlowTextSpawnPlayerHead( string text , Color color )
 	{
-		foreach( GameObject _insObject in uiList )
+		foreach( GameObject _insObject in flowTextList )
 		{
 			if( _insObject.activeSelf == false )
 			{
@@ -223,7 +223,7 @@ public class UISpawnManager : MonoBehaviour {
 	
 	public	void	FlowTextSpawn( GameObject followOb , string text , Color color )
 	{
-		foreach( GameObject _insObject in uiList )
+		foreach( GameObject _insObject in flowTextList )
 		{
 			if( _insObject.activeSelf == false )
 			{
@@ -245,7 +245,7 @@ public class UISpawnManager : MonoBehaviour {
 		if( bDebug == false )
 			return;
 
-		foreach( GameObject _insObject in uiList )
+		foreach( GameObject _insObject in flowTextList )
 		{
 			if( _insObject.activeSelf == false )
 			{
